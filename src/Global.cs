@@ -12,7 +12,7 @@ namespace Norremex
         // 處理語言
         public static Languages.CulturesHelper CulturesHelper = null;
         
-        public static XmlDataProvider xmlDocument = null;
+        public static XmlDataProvider xmlDocument;
         public static Communication.CommunicationProcess commProcess = null;
 
         // 存放韌體基本訊息

@@ -119,7 +119,7 @@ namespace Norremex.Communication
                 return true;
             }
 
-            Log.ToConsole(LogMsgType.Error, "Failed to set Binary Size; at Norremex.Updater.CommunicationProcess.CheckUpdateKey");
+            Log.ToConsole(LogMsgType.Error, "Failed to check Update Key; at Norremex.Updater.CommunicationProcess.CheckUpdateKey");
             return false;
         }
         public bool SetBinarySize(int size)
@@ -131,7 +131,7 @@ namespace Norremex.Communication
             }
             if (re.Length != 1)
             {
-                Log.ToConsole(LogMsgType.Error, "Return Data Length Failed : " + re.Length + " ; at Norremex.Updater.CommunicationProcess.AskPacketSize");
+                Log.ToConsole(LogMsgType.Error, "Return Data Length Failed : " + re.Length + " ; at Norremex.Updater.CommunicationProcess.SetBinarySize");
             }
             // A wrong-length reply is only logged; the result still rests on the first byte, and
             // an empty reply throws here.
@@ -273,8 +273,7 @@ namespace Norremex.Communication
                 return true;
             }
 
-            // Concatenating a byte array prints its type name, not its contents.
-            Log.ToConsole(LogMsgType.Error, "Failed To SetPassword : " + password + "; at Norremex.CommunicationProcess.SetPassword");
+            Log.ToConsole(LogMsgType.Error, "Failed To SetPassword : " + Converter.ByteArrayToHexString(password) + "; at Norremex.CommunicationProcess.SetPassword");
             return false;
         }
         public bool? CheckPassword(Int32 password)

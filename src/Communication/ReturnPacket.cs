@@ -35,8 +35,6 @@ namespace Norremex.Communication
 
         public bool Add(byte buff)
         {
-            checksum ^= buff;
-
             switch (idx)
             {
                 case 0:             // Header
@@ -62,6 +60,8 @@ namespace Norremex.Communication
                     break;
             }
 
+            // Bytes skipped before the header are not part of the packet.
+            checksum ^= buff;
             ++idx;
 
             // Determine if end of package (Checksum)

@@ -76,7 +76,7 @@ namespace Norremex.Updater.Struct
             Value = defaultValue;
         }
 
-        public bool Equals(Property p)
+        public bool Equals(RadioProperty p)
         {
             if (p == null)
                 return false;

@@ -1,0 +1,6 @@
+namespace Norremex.Languages
+{
+    class CulturesHelper
+    {
+    }
+}

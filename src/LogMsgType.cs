@@ -1,0 +1,8 @@
+namespace Norremex
+{
+    enum LogMsgType
+    {
+        Normal,
+        Error
+    }
+}

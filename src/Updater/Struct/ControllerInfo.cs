@@ -1,0 +1,7 @@
+namespace Norremex.Updater.Struct
+{
+    public class ControllerInfo
+    {
+        public INFVersion AppVersion { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Norremex.Updater.Struct
+{
+    public enum UpdateState
+    {
+        Init,
+        Updating,
+        Success,
+        Failed
+    }
+}
