@@ -64,7 +64,11 @@ namespace Norremex.Updater.Struct
                 this.value = (ushort)(value * zoom + offset);
 
                 if (PropertyChanged != null)
+                {
+                    // Value holds the same setting raw, so bindings on it are told to refresh too.
                     PropertyChanged(this, new PropertyChangedEventArgs("UIValue"));
+                    PropertyChanged(this, new PropertyChangedEventArgs("Value"));
+                }
             }
         }
 
