@@ -61,14 +61,8 @@ namespace Norremex.Updater.Struct
             }
             set
             {
-                this.value = (ushort)(value * zoom + offset);
-
-                if (PropertyChanged != null)
-                {
-                    // Value holds the same setting raw, so bindings on it are told to refresh too.
-                    PropertyChanged(this, new PropertyChangedEventArgs("UIValue"));
-                    PropertyChanged(this, new PropertyChangedEventArgs("Value"));
-                }
+                // Through Value, so bindings on both Value and UIValue are told to refresh.
+                Value = (ushort)(value * zoom + offset);
             }
         }
 
