@@ -68,13 +68,13 @@ namespace Norremex
             Array.Copy(Data, 0, targetHashTemp, 0, Data.Length);
             targetHashTemp[targetHashTemp.Length - 1] = 0x47;
             SHA1 SHA = new SHA1CryptoServiceProvider();
-            byte[] targetHAshData = SHA.ComputeHash(targetHashTemp);
-            if (hashData.Length != targetHAshData.Length) return null;
+            byte[] targetHashData = SHA.ComputeHash(targetHashTemp);
+            if (hashData.Length != targetHashData.Length) return null;
 
             // Comparing hash data
             for (int idx = 0; idx < hashData.Length; idx++)
             {
-                if (hashData[idx] != targetHAshData[idx]) return null;
+                if (hashData[idx] != targetHashData[idx]) return null;
             }
             #endregion
 
@@ -105,7 +105,7 @@ namespace Norremex
         // 建立MultiBinding 
         public static void setMultiBinding(FrameworkElement element, DependencyProperty dp, Binding[] binding, BindingMode mode, IMultiValueConverter converter)
         {
-            MultiBinding MBidning = new MultiBinding()
+            MultiBinding multiBinding = new MultiBinding()
             {
                 Mode = mode,
                 Converter = converter
@@ -113,10 +113,10 @@ namespace Norremex
 
             for (int idx = 0; idx < binding.Length; idx++)
             {
-                MBidning.Bindings.Add(binding[idx]);
+                multiBinding.Bindings.Add(binding[idx]);
             }
 
-            element.SetBinding(dp, MBidning);
+            element.SetBinding(dp, multiBinding);
         }
         #endregion
     }
