@@ -57,11 +57,11 @@ namespace Norremex
 
             // Data parsing
             byte[] Data = new byte[dataLength];
-            Array.Copy(EncryptedData, 4, Data, 0, dataLength);
+            Array.Copy(EncryptedData, sizeof(int), Data, 0, dataLength);
 
             // Hash Data parsing
-            byte[] hashData = new byte[EncryptedData.Length - dataLength - 4];
-            Array.Copy(EncryptedData, Data.Length + 4, hashData, 0, hashData.Length);
+            byte[] hashData = new byte[EncryptedData.Length - dataLength - sizeof(int)];
+            Array.Copy(EncryptedData, Data.Length + sizeof(int), hashData, 0, hashData.Length);
 
             // Target hash length - 'G'
             byte[] targetHashTemp = new byte[Data.Length + 1];
