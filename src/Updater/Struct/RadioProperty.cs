@@ -57,7 +57,7 @@ namespace Norremex.Updater.Struct
 
                 // Integer division truncates: with zoom 5 and offset 10, raw 60 and 62 both show
                 // 10, and setting UIValue to 10 stores 60.
-                return (int)(value - offset) / zoom;
+                return (value - offset) / zoom;
             }
             set
             {
