@@ -149,7 +149,7 @@ namespace Norremex.Controls
 
         class ComparedConverter : IMultiValueConverter
         {
-            public object Convert(object[] values, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+            public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
             {
                 if (!(values[0] is double && values[1] is double && values[2] is double))
                 {
