@@ -161,10 +161,10 @@ namespace Norremex.Communication
             // as a chunk size.
             return BitConverter.ToInt16(re, 0);
         }
-        public bool SendBinary(byte[] tdata, int offset, int count)
+        public bool SendBinary(byte[] binary, int offset, int count)
         {
 
-            byte[] re = comm.CMD(Command.SendBinary, tdata, offset, count);
+            byte[] re = comm.CMD(Command.SendBinary, binary, offset, count);
             if (re == null)
             {
                 return false;
